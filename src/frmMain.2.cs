@@ -39,7 +39,7 @@ namespace yahoo_csv_editor
                 return;
             }
 
-            string strFileFolder = strOpenFile.Substring(0, strOpenFile.LastIndexOf(@"\") + 1);
+            string strFileFolder = strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             string strExt = "*" + tblField.Rows[cbbItem.SelectedIndex]["管理番号"] + "*";
             string[] files = Directory.GetFiles(strFileFolder, strExt, SearchOption.AllDirectories);
 
@@ -52,7 +52,7 @@ namespace yahoo_csv_editor
 
             for (int i = 0; i < files.Length; i++)
             {
-                files[i] = files[i].Substring(files[i].LastIndexOf(@"\") + 1);
+                files[i] = files[i].Substring(files[i].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strExtension = files[i].Substring(files[i].LastIndexOf(".") + 1);
 
                 if (strExtension == "jpg" || strExtension == "JPG" ||
@@ -229,7 +229,7 @@ namespace yahoo_csv_editor
                         {
                             if (rtx == lstRtxGazouPath[i])
                             {
-                                lstPicGazou[i].ImageLocation = strOpenFile.Substring(0, strOpenFile.LastIndexOf(@"\")) + @"\" + lstRtxGazouPath[i].Text;
+                                lstPicGazou[i].ImageLocation = strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + lstRtxGazouPath[i].Text;
                                 return;
                             }
                         }
@@ -790,7 +790,7 @@ namespace yahoo_csv_editor
 
             // プレビューにinformation.htmlを表示
             string strFile = Assembly.GetExecutingAssembly().Location;
-            strFile = strFile.Substring(0, (strFile.LastIndexOf(@"\") + 1)) + @"file\information.html";
+            strFile = strFile.Substring(0, (strFile.LastIndexOf(Path.DirectorySeparatorChar) + 1)) + @"file\information.html";
             webBrowser.Navigate(strFile);
 
             // 変更管理フラグも初期化
@@ -817,7 +817,7 @@ namespace yahoo_csv_editor
             }
             else
             {
-                strFileName = strOpenFile.Substring(strOpenFile.LastIndexOf(@"\") + 1);
+                strFileName = strOpenFile.Substring(strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 strFileName = strFileName.Replace(".csv", "");
                 dlg.FileName = strFileName;
             }

@@ -24,7 +24,7 @@ namespace yahoo_csv_editor {
 				return;
 			}
 			//ファイル名を取得
-			strFileName = strOpenFile.Substring(strOpenFile.LastIndexOf("\\") + 1);
+			strFileName = strOpenFile.Substring(strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 			strFileName = strFileName.Replace(".yac", "");
 			strFileName = strFileName.Replace(".csv", "");
 			saveFileDialog.FileName = strFileName;
@@ -109,10 +109,10 @@ namespace yahoo_csv_editor {
 						//画像ファイルの場合は、コピーを行ってファイルを設定する
 						if (strData.Length != 0) {
 							//ファイルオープンを行った時の場所
-							strPictPath = strOpenFile.Substring(0, strOpenFile.LastIndexOf("\\") + 1) + strData;
+							strPictPath = strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1) + strData;
 							//ファイルの書き出し先
-							strPictF = "temp\\" + strData;
-							if (isInsideFolder(strOpenFile.Substring(0, strOpenFile.LastIndexOf("\\") + 1), strPictPath) &&
+							strPictF = "temp" + Path.DirectorySeparatorChar + strData;
+							if (isInsideFolder(strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1), strPictPath) &&
 								isInsideFolder("temp", strPictF) &&
 								System.IO.File.Exists(strPictPath)) {
 								//書き出し先が存在しうるがデータの上書きを行う
@@ -264,7 +264,7 @@ namespace yahoo_csv_editor {
 			strPreview = strHtml;
 
 			//相対パスは使えないので、開いたファイルのフォルダを付けて画像を指定する
-			strImgFileF = strOpenFile.Substring(0, strOpenFile.LastIndexOf("\\") + 1);
+			strImgFileF = strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 			for(int i = 0; i < lstRtxGazouPath.Count; i++) {
 				//画像ファイルにファイルがない場合は変換を行わない
 				if(lstRtxGazouPath[i].Text.Length != 0) {
@@ -305,7 +305,7 @@ namespace yahoo_csv_editor {
 
 			//実行ファイルのフォルダにあるpreview.htmlを表示する
 			string strUrl = Assembly.GetExecutingAssembly().Location;
-			strUrl = strUrl.Substring(0, strUrl.LastIndexOf("\\") + 1) + "File\\preview.html";
+			strUrl = strUrl.Substring(0, strUrl.LastIndexOf(Path.DirectorySeparatorChar) + 1) + "File\\preview.html";
 			web.Navigate(strUrl);
 		}
 

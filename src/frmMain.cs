@@ -499,6 +499,7 @@ namespace yahoo_csv_editor
             // that replaces tblField.
             dv.Sort = "管理番号 ASC";
             tblField = dv.ToTable();
+            bindDtAndTextBox();
 
             string kanriNo = "";
             string title = "";
@@ -543,7 +544,7 @@ namespace yahoo_csv_editor
 
             // Uses the folder of the opened file, including the trailing backslash:
             // "C:\data\a.yac" gives "C:\data\".
-            ofd.InitialDirectory = strOpenFile.Substring(0, (strOpenFile.LastIndexOf(@"\")) + 1);
+            ofd.InitialDirectory = strOpenFile.Substring(0, (strOpenFile.LastIndexOf(Path.DirectorySeparatorChar)) + 1);
             ofd.Title = "開くファイルを選択してください";
             ofd.Filter = "イメージファイル(*.jpg;*.gif)|*.jpg;*.gif";
 
@@ -554,7 +555,7 @@ namespace yahoo_csv_editor
 
             strGazou = ofd.FileName;
             // Only the file name is stored, so "C:\img\p1.jpg" becomes "p1.jpg".
-            strGazou = strGazou.Substring((strGazou.LastIndexOf(@"\")) + 1);
+            strGazou = strGazou.Substring((strGazou.LastIndexOf(Path.DirectorySeparatorChar)) + 1);
 
             Button btn = new Button();
             btn = (Button)sender;
@@ -646,7 +647,7 @@ namespace yahoo_csv_editor
 
             foreach (string filename in ofd.FileNames)
             {
-                strGazou = filename.Substring(filename.LastIndexOf(@"\") + 1);
+                strGazou = filename.Substring(filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 int maxCnt = lstRtxGazouPath.Count;
                 for (int i = 0; i < maxCnt; i++)
                 {
