@@ -242,8 +242,9 @@ namespace yahoo_csv_editor {
 				return;
 			}
 			//管理番号を登録する
-			tblField.Rows.Add();
-			tblField.Rows[tblField.Rows.Count - 1]["管理番号"] = strKanriID;
+			System.Data.DataRow newRow = tblField.NewRow();
+			newRow["管理番号"] = strKanriID;
+			tblField.Rows.Add(newRow);
 			cbbItem.Items.Add(strKanriID + " ： ");
 			cbbItem.Enabled = true;
 			cbbItem.SelectedIndex = tblField.Rows.Count - 1;
