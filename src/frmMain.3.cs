@@ -315,6 +315,9 @@ namespace yahoo_csv_editor {
 			string strKanriNo = "";
 			string strTitle = "";
 			using (StreamReader sr = new StreamReader(path, Encoding.GetEncoding("shift_jis"))) {
+				//古い紐づけが作り直すテーブルから更新されないよう、BindingSourceを切り離して作り直す
+				bs.DataSource = null;
+				bs = new BindingSource();
 				tblField.Columns.Clear();
 				tblField.Clear();
 

@@ -414,7 +414,7 @@ namespace yahoo_csv_editor
             {
                 if (tblField.Columns.Contains(lstTblCbbJa[i]))
                 {
-                    lstTblCbb[i].DataBindings.Add("Text", bs, lstTblCbbJa[i]);
+                    lstTblCbb[i].DataBindings.Add("Text", bs, lstTblCbbJa[i], false, DataSourceUpdateMode.OnPropertyChanged);
                 }
             }
 
@@ -422,7 +422,7 @@ namespace yahoo_csv_editor
             {
                 if (tblField.Columns.Contains(lstTblRtxJa[i]))
                 {
-                    lstTblRtx[i].DataBindings.Add("Text", bs, lstTblRtxJa[i]);
+                    lstTblRtx[i].DataBindings.Add("Text", bs, lstTblRtxJa[i], false, DataSourceUpdateMode.OnPropertyChanged);
                 }
 
             }

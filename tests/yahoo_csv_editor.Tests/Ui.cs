@@ -70,10 +70,12 @@ namespace yahoo_csv_editor.Tests
         public static Action<Form> Reply(DialogResult result) => form => form.DialogResult = result;
         public static readonly Action<Form> Yes = Reply(DialogResult.Yes), No = Reply(DialogResult.No), Ok = Reply(DialogResult.OK);
 
-        // ファイルダイアログ：ファイル名欄にパス（複数なら "a" "b"）を入れて確定する
+        // ファイルダイアログ：ファイル名欄にパス（複数なら "a" "b"）を入れて確定する。
+        // 画像のサムネイル作成が終わるまで待ってから押す（途中で閉じるとMonoのダイアログが止まる）
         public static Action<Form> File(string path) => form =>
         {
             form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; System.Threading.Thread.Sleep(10)) Application.DoEvents();
             ((Button)form.AcceptButton).PerformClick();
         };
 
@@ -84,14 +86,14 @@ namespace yahoo_csv_editor.Tests
         // 管理番号の入力画面で number を確定する
         public Action<Form> KanriNo(string number) => Dialog<frmInputID>(f => { f.rtxKanriNo.Text = number; ClickIn(f, "btnOK"); });
 
-        // Shift_JISのYACファイルを一時フォルダに作り、開くボタンで読み込む
-        public string Open(string text, string name = "data.yac")
+        // Shift_JISのYACファイルを一時フォルダに作り、開くボタンで読み込む（steps は保存の確認への答え）
+        public string Open(string text, params Action<Form>[] steps)
         {
             string folder = Path.Combine(Path.GetTempPath(), "yac" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name);
+            string path = Path.Combine(folder, "data.yac");
             System.IO.File.WriteAllText(path, text, Sjis);
-            Click("btnOpen", File(path));
+            Click("btnOpen", steps.Concat(new[] { File(path) }).ToArray());
             return path;
         }
 
