@@ -89,6 +89,20 @@ namespace yahoo_csv_editor.Tests
         }
 
         [Fact]
+        public void RecordButtons_DoNothingWithoutRecord()
+        {
+            using (Ui ui = new Ui())
+            {
+                foreach (string button in new[] { "btnDeleteRecord", "btnTemplate", "btnClear", "btnSort", "btnGazouSansyo1", "btnGazouFukusu", "btnGazouFileAuto" })
+                {
+                    ui.Click(button);
+                }
+                Assert.Empty(ui.Messages);
+                Assert.Equal(0, ui.Table.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void SelectAndEdit_ShowsRowAndWritesEditBack()
         {
             using (Ui ui = new Ui())
