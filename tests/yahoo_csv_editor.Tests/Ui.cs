@@ -47,8 +47,7 @@ namespace yahoo_csv_editor.Tests
             }
         }
 
-        public T Get<T>(string name) =>
-            (T)typeof(frmMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Main);
+        public T Get<T>(string name) => Get<T>(Main, name);
 
         public T Get<T>(object obj, string name) =>
             (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(obj);
