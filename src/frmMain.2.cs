@@ -41,7 +41,7 @@ namespace yahoo_csv_editor
 
             string strFileFolder = strOpenFile.Substring(0, strOpenFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             string strExt = "*" + tblField.Rows[cbbItem.SelectedIndex]["管理番号"] + "*";
-            string[] files = Directory.GetFiles(strFileFolder, strExt, SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(strFileFolder, strExt, SearchOption.TopDirectoryOnly);
 
             foreach (RichTextBox rtx in lstRtxGazouPath)
             {

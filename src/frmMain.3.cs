@@ -144,7 +144,6 @@ namespace yahoo_csv_editor {
 			//CSVで書き出す
 			using (StreamWriter sw1 = new StreamWriter(strTempF, false, Encoding.GetEncoding("shift_jis"))) {
 				sw1.Write(strCsvTmp);
-				isChanged = false;
 			}
 			//ZIP化作業
 			string dirF = "temp";
@@ -297,6 +296,10 @@ namespace yahoo_csv_editor {
 			//一旦、現在のフォルダのファイルフォルダにHTMLを出力後ページを塗替える
 			using (StreamWriter sw = new StreamWriter("file" + "\\preview.html", false, Encoding.GetEncoding("shift_jis"))) {
 				sw.Write(strPreview);
+			}
+			//前回のブラウザは破棄してから差し替える
+			for (int i = rtxPreview.Controls.Count - 1; i >= 0; i--) {
+				rtxPreview.Controls[i].Dispose();
 			}
 			rtxPreview.Controls.Clear();
 			WebBrowser web = new WebBrowser();

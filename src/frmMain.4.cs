@@ -509,6 +509,7 @@ namespace yahoo_csv_editor
                 strKanriID = "";
                 frmCategorySelect newForm = new frmCategorySelect();
                 newForm.ShowDialog();
+                newForm.Dispose();
                 cbbCategory.Text = strCategoryID;
             }
         }

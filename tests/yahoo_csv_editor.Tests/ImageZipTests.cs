@@ -80,7 +80,7 @@ namespace yahoo_csv_editor.Tests
                 Image(folder, "999.jpg");
                 File.WriteAllText(Path.Combine(folder, "123.txt"), "");
                 ui.Click("btnGazouFileAuto", Ui.Yes);
-                Assert.Equal(new[] { "", "123_a.jpg", "x123.gif" }, Gazou(ui).Take(3).OrderBy(n => n));
+                Assert.Equal(new[] { "123_a.jpg", "", "" }, Gazou(ui).Take(3));
             }
         }
 
@@ -92,6 +92,7 @@ namespace yahoo_csv_editor.Tests
                 string folder = Path.GetDirectoryName(ui.Open(
                     "管理番号,タイトル,説明,画像1,画像1コメント,フリーワード1\n001,a,<p><!--フリーワード1--></p>,p1.jpg,c1,x\0y\n002,b,s\0t,,,\n"));
                 Image(folder, "p1.jpg");
+                MainWindowTests.Type(ui, "rtxTitle", "A");
                 string zip = Path.Combine(folder, "out.zip");
                 ui.Click("btnOutput", Ui.File(zip), Ui.Ok);
                 Assert.Equal("完了|ZIPファイルの出力が完了しました", ui.Messages.Last());
@@ -101,9 +102,12 @@ namespace yahoo_csv_editor.Tests
                     ZipArchiveEntry csv = Assert.Single(archive.Entries, e => e.Name.EndsWith(".csv"));
                     using (StreamReader reader = new StreamReader(csv.Open(), Ui.Sjis))
                     {
-                        Assert.Equal("管理番号,タイトル,説明,画像1,画像1コメント\n001,a,<p>xy</p>,p1.jpg,c1\n002,b,st,,\n", reader.ReadToEnd());
+                        Assert.Equal("管理番号,タイトル,説明,画像1,画像1コメント\n001,A,<p>xy</p>,p1.jpg,c1\n002,b,st,,\n", reader.ReadToEnd());
                     }
                 }
+                // 出力しても作業ファイルは未保存のまま
+                ui.Do(() => ui.Main.Close(), Ui.No, Ui.No);
+                Assert.StartsWith("確認|", ui.Messages[ui.Messages.Count - 2]);
             }
         }
 

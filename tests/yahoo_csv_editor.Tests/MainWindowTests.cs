@@ -15,7 +15,7 @@ namespace yahoo_csv_editor.Tests
         static string[] Items(Ui ui) => ui.Get<ComboBox>("cbbItem").Items.Cast<string>().ToArray();
 
         // 入力欄に入力して次の欄へ移る（Leave と Validating が起きる）
-        static void Type(Ui ui, string field, string text, string next = "rtxKanriNo")
+        internal static void Type(Ui ui, string field, string text, string next = "rtxKanriNo")
         {
             ui.Get<Control>(field).Focus();
             ui.Get<Control>(field).Text = text;
@@ -280,6 +280,7 @@ namespace yahoo_csv_editor.Tests
             {
                 ui.Open("管理番号,タイトル,説明,フリーワード1\n001,a,<p><!--フリーワード1--></p>,x\0y\n");
                 Type(ui, "rtxTitle", "Title1");
+                Control browser = ui.Get<RichTextBox>("rtxPreview").Controls[0];
                 string preview = File.ReadAllText(@"file/preview.html", Ui.Sjis);
                 Assert.Contains("<title>Title1</title>", preview);
                 Assert.Contains("<td>001</td>", preview);
@@ -287,6 +288,7 @@ namespace yahoo_csv_editor.Tests
 
                 ui.Get<CheckBox>("ckbSetumeiBrTag").Checked = true;
                 Assert.Contains("<div><p>x<br>y</p></div>", File.ReadAllText(@"file/preview.html", Ui.Sjis));
+                Assert.True(browser.IsDisposed);
             }
         }
 
