@@ -506,7 +506,7 @@ namespace yahoo_csv_editor
         {
             if (cbbCategory.Enabled == true)
             {
-                strKanriID = "";
+                strCategoryID = cbbCategory.Text;
                 frmCategorySelect newForm = new frmCategorySelect();
                 newForm.ShowDialog();
                 newForm.Dispose();

@@ -72,7 +72,9 @@ namespace yahoo_csv_editor.Tests
         {
             using (Ui ui = new Ui())
             {
-                ui.Open("管理番号,カテゴリ\n001,\n");
+                ui.Open("管理番号,カテゴリ\n001,555\n");
+                ui.Click("btnCategorySearch", Ui.Dialog<frmCategorySelect>(f => ui.ClickIn(f, "btnCancel")));
+                Assert.Equal("555", ui.Get<ComboBox>("cbbCategory").Text);
                 ui.Click("btnCategorySearch", Ui.Dialog<frmCategorySelect>(f =>
                 {
                     ui.Get<RichTextBox>(f, "rtxKeyword").Text = "プリンタ";
