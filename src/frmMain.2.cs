@@ -782,7 +782,11 @@ namespace yahoo_csv_editor
             // openファイル名をリセット
             strOpenFile = "";
 
-            // プレビューの初期化
+            // プレビューの初期化（前回のブラウザは破棄する）
+            for (int i = this.rtxPreview.Controls.Count - 1; i >= 0; i--)
+            {
+                this.rtxPreview.Controls[i].Dispose();
+            }
             this.rtxPreview.Controls.Clear();
             WebBrowser webBrowser = new WebBrowser();
             webBrowser.Dock = DockStyle.Fill;

@@ -56,7 +56,9 @@ namespace yahoo_csv_editor.Tests
             using (Ui ui = new Ui())
             {
                 ui.Click("btnAddRecord", ui.KanriNo("005"));
+                Control browser = ui.Get<RichTextBox>("rtxPreview").Controls[0];
                 ui.Click("btnNewData", Ui.No, Ui.Yes, ui.KanriNo("100"));
+                Assert.True(browser.IsDisposed);
                 Assert.StartsWith("確認|データが変更されています。", ui.Messages[0]);
                 Assert.Equal(new[] { "100 ： " }, Items(ui));
                 Assert.Equal("100", ui.Get<RichTextBox>("rtxKanriNo").Text);
