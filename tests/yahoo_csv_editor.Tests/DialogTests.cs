@@ -28,7 +28,7 @@ namespace yahoo_csv_editor.Tests
                 Assert.Equal(1, ui.Table.Rows.Count);
 
                 ui.Click("btnAddRecord", ui.KanriNo("010"));
-                Assert.Equal(new[] { "009 ： a", "010 ： " }, ui.Get<ComboBox>("cbbItem").Items.Cast<string>());
+                Assert.Equal(new[] { "009 ： a", "010 ： " }, MainWindowTests.Items(ui));
                 Assert.Equal(1, ui.Get<ComboBox>("cbbItem").SelectedIndex);
                 Assert.Equal("010", ui.Get<RichTextBox>("rtxKanriNo").Text);
                 Assert.Equal("010", ui.Table.Rows[1]["管理番号"]);

@@ -12,7 +12,7 @@ namespace yahoo_csv_editor.Tests
     [Collection("ui")]
     public class MainWindowTests
     {
-        static string[] Items(Ui ui) => ui.Get<ComboBox>("cbbItem").Items.Cast<string>().ToArray();
+        internal static string[] Items(Ui ui) => ui.Get<ComboBox>("cbbItem").Items.Cast<string>().ToArray();
 
         // 入力欄に入力して次の欄へ移る（Leave と Validating が起きる）
         internal static void Type(Ui ui, string field, string text, string next = "rtxKanriNo")
