@@ -664,26 +664,26 @@ namespace yahoo_csv_editor
                 // ストア内検索
                 if (cbb == this.cbbStoreSearch)
                 {
-                    intMaxLength = 40;
+                    intMaxLength = conMaxCharStoreSearch;
                     strChar = cbb.Text;
                     // 商品状態
                 }
                 else if (cbb == this.cbbShouhinJoutaiBikou)
                 {
-                    intMaxLength = 30;
+                    intMaxLength = conMaxCharShouhinJoutaiBikou;
                     strChar = cbb.Text;
                     // 返品補足
                 }
                 else if (cbb == this.cbbHenpinBikou)
                 {
-                    intMaxLength = 60;
+                    intMaxLength = conMaxCharHenpinBikou;
                     strChar = cbb.Text;
                     // 配送方法名
                 }
                 else if (cbb == this.cbbHaisou1 || cbb == this.cbbHaisou2 || cbb == this.cbbHaisou3 || cbb == this.cbbHaisou4 || cbb == this.cbbHaisou5 ||
                          cbb == this.cbbHaisou6 || cbb == this.cbbHaisou7 || cbb == this.cbbHaisou8 || cbb == this.cbbHaisou9 || cbb == this.cbbHaisou10)
                 {
-                    intMaxLength = 30;
+                    intMaxLength = conMaxCharHaisou;
                     strChar = cbb.Text;
                     // そのた
                 }
@@ -706,7 +706,7 @@ namespace yahoo_csv_editor
                 }
                 else if (rtx == this.rtxTitle)
                 {
-                    intMaxLength = 60;
+                    intMaxLength = conMaxCharTitle;
                     strChar = rtx.Text;
                 }
                 // 商品説明
@@ -754,7 +754,7 @@ namespace yahoo_csv_editor
                 else if (rtx == this.rtxGazouComment1 || rtx == this.rtxGazouComment2 || rtx == this.rtxGazouComment3 || rtx == this.rtxGazouComment4 || rtx == this.rtxGazouComment5 ||
                         rtx == this.rtxGazouComment6 || rtx == this.rtxGazouComment7 || rtx == this.rtxGazouComment8 || rtx == this.rtxGazouComment9 || rtx == this.rtxGazouComment10)
                 {
-                    intMaxLength = 40;
+                    intMaxLength = conMaxCharGazouComment;
                     strChar = rtx.Text;
                 }
                 else
