@@ -438,11 +438,11 @@ namespace yahoo_csv_editor
                 rtxSearchWord.Enabled = true;
                 for (int i = 0; i < lstTblRtx.Count; i++)
                 {
-                    lstTblRtx[i].Enabled = tblField.Columns.Contains(lstTblRtxJa[i]) ? true : false;
+                    lstTblRtx[i].Enabled = tblField.Columns.Contains(lstTblRtxJa[i]);
                 }
                 for (int i = 0; i < lstTblCbb.Count; i++)
                 {
-                    lstTblCbb[i].Enabled = tblField.Columns.Contains(lstTblCbbJa[i]) ? true : false;
+                    lstTblCbb[i].Enabled = tblField.Columns.Contains(lstTblCbbJa[i]);
                 }
             }
             else
@@ -504,7 +504,7 @@ namespace yahoo_csv_editor
 
         private void btnCategorySearch_Click(object sender, EventArgs e)
         {
-            if (cbbCategory.Enabled == true)
+            if (cbbCategory.Enabled)
             {
                 strCategoryID = cbbCategory.Text;
                 frmCategorySelect newForm = new frmCategorySelect();

@@ -222,7 +222,7 @@ namespace yahoo_csv_editor {
 					zeroCnt--;
 				}
 				//登録済みの数値に対して次の管理IDを作るとき桁が増えている場合
-				if(numMax.ToString().Length != (numMax + (decimal)1.0).ToString().Length) {
+				if(numMax.ToString().Length != (numMax + 1).ToString().Length) {
 					zeroCnt--;
 				}
 				//新たに作成するための管理ID作成

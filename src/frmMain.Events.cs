@@ -143,8 +143,7 @@ namespace yahoo_csv_editor
         /// </summary>
         private void btnFont_Click(object sender, EventArgs e)
         {
-            Button btn = new Button();
-            btn = (Button)sender;
+            Button btn = (Button)sender;
             string strTmp = "";
             string strStartTag = "";
             string strEndTag = "";
@@ -203,15 +202,13 @@ namespace yahoo_csv_editor
                 return;
             }
 
-            RichTextBox rtx = new RichTextBox();
-
             // 文字数カウントを表示
             controlCharCount(sender);
 
 
             if (sender.GetType().Equals(typeof(RichTextBox)))
             {
-                rtx = (RichTextBox)sender;
+                RichTextBox rtx = (RichTextBox)sender;
                 // 画像をプレビュー表示
                 if (rtx == this.rtxGazou1 || rtx == this.rtxGazou2 || rtx == this.rtxGazou3 || rtx == this.rtxGazou4 || rtx == this.rtxGazou5 ||
                     rtx == this.rtxGazou6 || rtx == this.rtxGazou7 || rtx == this.rtxGazou8 || rtx == this.rtxGazou9 || rtx == this.rtxGazou10)
@@ -221,7 +218,7 @@ namespace yahoo_csv_editor
                         // 画像ファイル名が空の写真枠は見えなくする
                         for (int i = 0; i < lstRtxGazouPath.Count; i++)
                         {
-                            lstPicGazou[i].Visible = (lstRtxGazouPath[i].Text.Length == 0 ? false : true);
+                            lstPicGazou[i].Visible = lstRtxGazouPath[i].Text.Length != 0;
                         }
 
                         // 画像パスを設定
@@ -262,12 +259,9 @@ namespace yahoo_csv_editor
         /// </summary>
         private void rtxCbb_Leave(object sender, EventArgs e)
         {
-            ComboBox cbb = new ComboBox();
-            RichTextBox rtx = new RichTextBox();
-
             if (sender.GetType().Equals(typeof(ComboBox)))
             {
-                cbb = (ComboBox)sender;
+                ComboBox cbb = (ComboBox)sender;
                 if (strInput != cbb.Text)
                 {
                     isChanged = true;
@@ -277,7 +271,7 @@ namespace yahoo_csv_editor
             }
             else
             {
-                rtx = (RichTextBox)sender;
+                RichTextBox rtx = (RichTextBox)sender;
                 if (strInput != rtx.Text)
                 {
                     if (rtx == this.rtxKanriNo || rtx == this.rtxTitle)
@@ -374,7 +368,7 @@ namespace yahoo_csv_editor
         {
             for (int i = 0; i < lstRbtSetumei.Count; i++)
             {
-                lstRtxSetumei[i].Visible = (lstRbtSetumei[i].Checked ? true : false);
+                lstRtxSetumei[i].Visible = lstRbtSetumei[i].Checked;
             }
         }
 
@@ -383,18 +377,12 @@ namespace yahoo_csv_editor
         /// </summary>
         private void rtxCbb_Validating(object sender, CancelEventArgs e)
         {
-            ComboBox cbb = new ComboBox();
-            RichTextBox rtx = new RichTextBox();
-
             if (sender.GetType().Equals(typeof(ComboBox)))
             {
-                cbb = (ComboBox)sender;
                 return;
             }
             else
             {
-                rtx = (RichTextBox)sender;
-
                 for (int i = 0; i < lstRbtSetumei.Count; i++)
                 {
                     if (lstRtxSetumei[i].Enabled)
@@ -412,12 +400,9 @@ namespace yahoo_csv_editor
         /// </summary>
         private void setGuide(object sender)
         {
-            ComboBox cbb = new ComboBox();
-            RichTextBox rtx = new RichTextBox();
-
             if (sender.GetType().Equals(typeof(ComboBox)))
             {
-                cbb = (ComboBox)sender;
+                ComboBox cbb = (ComboBox)sender;
                 strInput = cbb.Text;
                 // 項目の説明
                 if (cbb == this.cbbKosu)
@@ -607,7 +592,7 @@ namespace yahoo_csv_editor
 
             if (sender.GetType().Equals(typeof(RichTextBox)))
             {
-                rtx = (RichTextBox)sender;
+                RichTextBox rtx = (RichTextBox)sender;
                 strInput = rtx.Text;
                 // 項目の説明
                 if (rtx == this.rtxKanriNo)
@@ -654,13 +639,10 @@ namespace yahoo_csv_editor
             //コントロールごとの最大文字数
             int intMaxLength = -1;
             string strChar = "";
-            string strKey = "";
-            ComboBox cbb = new ComboBox();
-            RichTextBox rtx = new RichTextBox();
 
             if (sender.GetType().Equals(typeof(ComboBox)))
             {
-                cbb = (ComboBox)sender;
+                ComboBox cbb = (ComboBox)sender;
                 // ストア内検索
                 if (cbb == this.cbbStoreSearch)
                 {
@@ -696,7 +678,7 @@ namespace yahoo_csv_editor
             }
             else
             {
-                rtx = (RichTextBox)sender;
+                RichTextBox rtx = (RichTextBox)sender;
                 // 管理番号
                 if (rtx == this.rtxKanriNo)
                 {
@@ -715,8 +697,7 @@ namespace yahoo_csv_editor
                     rtx == this.rtxSetumeiFree2 ||
                     rtx == this.rtxSetumeiFree3 ||
                     rtx == this.rtxSetumeiFree4 ||
-                    rtx == this.rtxSetumeiFree5 ||
-                    rtx == this.rtxSetumeiTemplate
+                    rtx == this.rtxSetumeiFree5
                     )
                 {
                     intMaxLength = conMaxCharSetumei;

@@ -557,13 +557,11 @@ namespace yahoo_csv_editor
             // Only the file name is stored, so "C:\img\p1.jpg" becomes "p1.jpg".
             strGazou = strGazou.Substring((strGazou.LastIndexOf(Path.DirectorySeparatorChar)) + 1);
 
-            Button btn = new Button();
-            btn = (Button)sender;
+            Button btn = (Button)sender;
 
-            int Idx = 0;
             // The button's position in lstBtnGazou picks the image slot: button 0 fills the first
             // path box and column "画像1".
-            Idx = lstBtnGazou.IndexOf(btn);
+            int Idx = lstBtnGazou.IndexOf(btn);
 
             lstRtxGazouPath[Idx].Text = strGazou;
             // Written into the current row directly as well as into the text box.
@@ -576,8 +574,7 @@ namespace yahoo_csv_editor
         // 画像の上下入れ替え
         private void btnGazouDown_Click(object sender, EventArgs e)
         {
-            Button btn = new Button();
-            btn = (Button)sender;
+            Button btn = (Button)sender;
 
             string strTmpGazou = "";
             string strTmpComment = "";
@@ -600,8 +597,7 @@ namespace yahoo_csv_editor
         }
         private void btnGazouUp_Click(object sender, EventArgs e)
         {
-            Button btn = new Button();
-            btn = (Button)sender;
+            Button btn = (Button)sender;
 
             string strTmpGazou = "";
             string strTmpComment = "";
@@ -654,7 +650,7 @@ namespace yahoo_csv_editor
                     // A slot is free only if it is both empty and enabled; with slots 1 and 2
                     // filled, the first chosen file goes to slot 3. When no slot is free, the file
                     // is skipped.
-                    if (lstRtxGazouPath[i].Text.Length == 0 && lstRtxGazouPath[i].Enabled == true)
+                    if (lstRtxGazouPath[i].Text.Length == 0 && lstRtxGazouPath[i].Enabled)
                     {
                         lstRtxGazouPath[i].Text = strGazou;
                         break;
