@@ -13,7 +13,7 @@ namespace yahoo_csv_editor {
 			string strCsvTmp = "";
 			string strData = "";
 			string strSetumeiData = "";
-			string strFile = "";
+			string strFieldName = "";
 			string strPictPath = "";
 			string strPictF = "";
 			string strFileName = "";
@@ -44,34 +44,34 @@ namespace yahoo_csv_editor {
 			System.IO.File.Delete(file);
 			}
 			setPreview();
-			for(int row = 0; row < tblField.Columns.Count; row++) {
+			for(int col = 0; col < tblField.Columns.Count; col++) {
 				//CSVでは使用しないカラムは除外する
-				if(tblField.Columns[row].Caption == changeFieldName(rtxSetumeiFree1.Name) ||
-					tblField.Columns[row].Caption == changeFieldName(rtxSetumeiFree2.Name) ||
-					tblField.Columns[row].Caption == changeFieldName(rtxSetumeiFree3.Name) ||
-					tblField.Columns[row].Caption == changeFieldName(rtxSetumeiFree4.Name) ||
-					tblField.Columns[row].Caption == changeFieldName(rtxSetumeiFree5.Name)) {
+				if(tblField.Columns[col].Caption == changeFieldName(rtxSetumeiFree1.Name) ||
+					tblField.Columns[col].Caption == changeFieldName(rtxSetumeiFree2.Name) ||
+					tblField.Columns[col].Caption == changeFieldName(rtxSetumeiFree3.Name) ||
+					tblField.Columns[col].Caption == changeFieldName(rtxSetumeiFree4.Name) ||
+					tblField.Columns[col].Caption == changeFieldName(rtxSetumeiFree5.Name)) {
 					continue;
 				} else {
-					strCsvTmp += tblField.Columns[row].Caption + ",";
+					strCsvTmp += tblField.Columns[col].Caption + ",";
 				}
 			}
 			strCsvTmp = strCsvTmp.Substring(0, strCsvTmp.LastIndexOf(",")) + "\n";
 			//この時点でCSVの1行めを作成完了
 			//ここから2行めの作成に入る
-			for(int row1 = 0; row1 < tblField.Rows.Count; row1++) {
+			for(int row = 0; row < tblField.Rows.Count; row++) {
 				for (int col = 0; col < tblField.Columns.Count; col++) {
 					if(tblField.Columns[col].Caption == changeFieldName(rtxSetumeiTemplate.Name)) {
 						//説明テンプレートの場合、個別にデータを入れ込みを行う
-						strData = tblField.Rows[row1][col].ToString();
-						for(int row2 = 1; row2 < lstRtxSetumei.Count; row2++) {
-							strFile = changeFieldName(lstRtxSetumei[row2].Name);
-							strSetumeiData = tblField.Rows[row1][strFile].ToString();
+						strData = tblField.Rows[row][col].ToString();
+						for(int i = 1; i < lstRtxSetumei.Count; i++) {
+							strFieldName = changeFieldName(lstRtxSetumei[i].Name);
+							strSetumeiData = tblField.Rows[row][strFieldName].ToString();
 							//チェックがついていたらbrを挿入
 							if (ckbSetumeiBrTag.Checked) {
 								strSetumeiData = strSetumeiData.Replace("\n", "<br>");
 							}
-							strData = strData.Replace("<!--" + strFile + "-->", strSetumeiData);
+							strData = strData.Replace("<!--" + strFieldName + "-->", strSetumeiData);
 						}
 						strData = strData.Replace("\n", "");
 						strData = strData.Replace(",", "");
@@ -86,7 +86,7 @@ namespace yahoo_csv_editor {
 						continue;
 					} else if(tblField.Columns[col].Caption == changeFieldName(rtxMobileSetumei.Name)) {
 						//スマホ説明のみ
-						strData = tblField.Rows[row1][col].ToString();
+						strData = tblField.Rows[row][col].ToString();
 						//<br>タグ挿入
 						if (ckbMobileSetumeiBrTag.Checked) {
 							strData = strData.Replace("\n", "<br>");
@@ -105,7 +105,7 @@ namespace yahoo_csv_editor {
 						tblField.Columns[col].Caption == changeFieldName(rtxGazou8.Name) ||
 						tblField.Columns[col].Caption == changeFieldName(rtxGazou9.Name) ||
 						tblField.Columns[col].Caption == changeFieldName(rtxGazou10.Name)) {
-						strData = tblField.Rows[row1][col].ToString();
+						strData = tblField.Rows[row][col].ToString();
 						//画像ファイルの場合は、コピーを行ってファイルを設定する
 						if (strData.Length != 0) {
 							//ファイルオープンを行った時の場所
@@ -119,7 +119,7 @@ namespace yahoo_csv_editor {
 								System.IO.File.Copy(strPictPath, strPictF, true);
 							} else {
 								//もう二度とエラーになる事がないようにきちんと管理番号などをポップアップで出すようにしてる
-								System.Windows.Forms.MessageBox.Show("管理番号 ： " + tblField.Rows[row1]["管理番号"] + "でエラーが発生しました。\n" + strPictPath + "\nは存在しません。\nファイルが削除されていないか確認してください。", "ZIP出力",
+								System.Windows.Forms.MessageBox.Show("管理番号 ： " + tblField.Rows[row]["管理番号"] + "でエラーが発生しました。\n" + strPictPath + "\nは存在しません。\nファイルが削除されていないか確認してください。", "ZIP出力",
 									System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 								return;
 							}
@@ -130,7 +130,7 @@ namespace yahoo_csv_editor {
 						strCsvTmp += strData;
 					} else {
 						//それ以外のカラムを作成する
-						strData = tblField.Rows[row1][col].ToString();
+						strData = tblField.Rows[row][col].ToString();
 						strData = strData.Replace(",", "");
 						strData = strData.Replace("\n", "");
 						strData += ",";
