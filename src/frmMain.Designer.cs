@@ -330,7 +330,7 @@ namespace yahoo_csv_editor
         private T setFieldEvents<T>(T ctl) where T : Control
         {
             ctl.TextChanged += new EventHandler(this.rtxCbb_TextChanged);
-            ctl.Enter += new EventHandler(this.rxtCbb_Enter);
+            ctl.Enter += new EventHandler(this.rtxCbb_Enter);
             ctl.Leave += new EventHandler(this.rtxCbb_Leave);
             ctl.Validating += new CancelEventHandler(this.rtxCbb_Validating);
             return ctl;

@@ -181,8 +181,8 @@ namespace yahoo_csv_editor
             {
                 if (lstRbtSetumei[i].Checked && lstRtxSetumei[i].Enabled)
                 {
-                    lstRtxSetumei[i].Text = lstRtxSetumei[i].Text.Insert(endTagPositon[i], strEndTag);
-                    lstRtxSetumei[i].Text = lstRtxSetumei[i].Text.Insert(startTagPositon[i], strStartTag);
+                    lstRtxSetumei[i].Text = lstRtxSetumei[i].Text.Insert(endTagPosition[i], strEndTag);
+                    lstRtxSetumei[i].Text = lstRtxSetumei[i].Text.Insert(startTagPosition[i], strStartTag);
                     return;
                 }
             }
@@ -243,7 +243,7 @@ namespace yahoo_csv_editor
         /// <summary>
         /// テキストBOXに入力し始めたら、説明を表示するイベント
         /// </summary>
-        private void rxtCbb_Enter(object sender, EventArgs e)
+        private void rtxCbb_Enter(object sender, EventArgs e)
         {
             // 文字数カウントを表示
             controlCharCount(sender);
@@ -387,8 +387,8 @@ namespace yahoo_csv_editor
                 {
                     if (lstRtxSetumei[i].Enabled)
                     {
-                        startTagPositon[i] = lstRtxSetumei[i].SelectionStart;
-                        endTagPositon[i] = startTagPositon[i] + lstRtxSetumei[i].SelectionLength;
+                        startTagPosition[i] = lstRtxSetumei[i].SelectionStart;
+                        endTagPosition[i] = startTagPosition[i] + lstRtxSetumei[i].SelectionLength;
                     }
                 }
 

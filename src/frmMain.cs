@@ -60,8 +60,8 @@ namespace yahoo_csv_editor
         /// whenever another record is selected or the form is cleared.
         /// </summary>
         private string strInput = "";       // 文字列選択用プレースホルダー
-        private int[] startTagPositon = new int[6];
-        private int[] endTagPositon = new int[6];
+        private int[] startTagPosition = new int[6];
+        private int[] endTagPosition = new int[6];
 
         // 更新があったか判定用
         private bool isChanged = false;
@@ -210,14 +210,14 @@ namespace yahoo_csv_editor
         {
             // Clears the decoration positions so positions stored for the previous record are not
             // used for this one.
-            for (int i = 0; i < startTagPositon.Length; i++)
+            for (int i = 0; i < startTagPosition.Length; i++)
             {
-                startTagPositon[i] = 0;
+                startTagPosition[i] = 0;
             }
 
-            for (int i = 0; i < endTagPositon.Length; i++)
+            for (int i = 0; i < endTagPosition.Length; i++)
             {
-                endTagPositon[i] = 0;
+                endTagPosition[i] = 0;
             }
 
             // Works because cbbItem entries and binding source rows share the same order:
@@ -465,14 +465,14 @@ namespace yahoo_csv_editor
             // keeps its identity in the list.
             string strKanri = rtxKanriNo.Text;
             resetControl();
-            for (int i = 0; i < startTagPositon.Length; i++)
+            for (int i = 0; i < startTagPosition.Length; i++)
             {
-                startTagPositon[i] = 0;
+                startTagPosition[i] = 0;
             }
 
-            for (int i = 0; i < endTagPositon.Length; i++)
+            for (int i = 0; i < endTagPosition.Length; i++)
             {
-                endTagPositon[i] = 0;
+                endTagPosition[i] = 0;
             }
 
             rtxKanriNo.Text = strKanri;
